@@ -72,7 +72,6 @@ public class PrefsTests
 		PrefIntArray quests = new PrefIntArray("upload_quests", Pref.MergeType.Greater, 0, 2);
 		quests.Erase();
 		quests.Save();
-		quests.SetDirty(false, false);
 		quests.prefs[0].SetValue(5);
 		Dictionary<string, object> updater = new Dictionary<string, object>();
 		quests.UploadReq(updater, "p/");
