@@ -19,6 +19,12 @@ public class AnalyticsTests
 		return written.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
 	}
 
+	/// <summary>The parameters of a hit URL, which come in no fixed order.</summary>
+	static string[] Parameters(string url)
+	{
+		return url.Substring(url.IndexOf('?') + 1).Split('&');
+	}
+
 	[Fact]
 	public void SendEventAndLogPageBuildHitUrls()
 	{
@@ -26,15 +32,15 @@ public class AnalyticsTests
 		Application.loadedLevelName = "Menu";
 		Screen.currentResolution = new Resolution { width = 640, height = 960 };
 
-		string[] sent = Requests(() => GoogleAnalyticsHelper.SendEvent("Level", "Complete", 3));
-		string url = Assert.Single(sent);
+		string url = Assert.Single(Requests(() => GoogleAnalyticsHelper.SendEvent("Level", "Complete", 3)));
 		Assert.StartsWith("GET http://www.google-analytics.com/__utm.gif?", url);
-		Assert.Contains("*Level*Complete)(3)&", url + "&");
-		Assert.Contains("&utmt=event", "&" + url);
-		Assert.Contains("&utmsr=640x960&", "&" + url + "&");
+		string[] hit = Parameters(url);
+		Assert.Contains(hit, p => p.StartsWith("utme=5(") && p.EndsWith("*Level*Complete)(3)"));
+		Assert.Contains("utmt=event", hit);
+		Assert.Contains("utmsr=640x960", hit);
 
 		string page = Assert.Single(Requests(() => GoogleAnalyticsHelper.LogPage("")));
-		Assert.Contains("&utmp=Menu&", "&" + page + "&");
+		Assert.Contains("utmp=Menu", Parameters(page));
 		Assert.DoesNotContain("utme=", page);
 	}
 
