@@ -50,7 +50,7 @@ public static class GoogleAnalyticsHelper
 				   "utmcmd" + utmcsr + "(none)" + WWW.EscapeURL(";");
 
 		string utmz = rnd + "."
-						+ time + "2.2.2." + keycode;
+						+ time + ".2.2.2." + keycode;
 		
 		// Empty page falls back to the loaded scene name.
 		if (page.Length == 0) {

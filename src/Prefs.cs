@@ -146,6 +146,7 @@ public class PrefInt : Pref{
        if(deferred){
            deferred = false;
            SecurePlayerPrefs.SetInt(key, m_content);
+           if(merge == MergeType.Incremental) SecurePlayerPrefs.SetInt("base_" + key, m_base);
            SaveDirty();
        }
    }
@@ -292,6 +293,7 @@ public class PrefLong : Pref{
        if(deferred){
            deferred = false;
            SecurePlayerPrefs.SetLong(key, m_content);
+           if(merge == MergeType.Incremental) SecurePlayerPrefs.SetLong("base_" + key, m_base);
            SaveDirty();
        }
    }
@@ -413,9 +415,8 @@ public class PrefFloat : Pref{
                    m_base = SecurePlayerPrefs.GetFloat("base_" + key, 0);    
                }
 
-               // Unlike the other types, the dirty flag is not loaded here. It is read only on the
-               // first GetDirty() call.
                loaded = true;
+               GetDirty();
            }
            return merge == MergeType.Incremental? m_content + m_base : m_content;
         }
@@ -425,6 +426,7 @@ public class PrefFloat : Pref{
        if(deferred){
            deferred = false;
            SecurePlayerPrefs.SetFloat(key, m_content);
+           if(merge == MergeType.Incremental) SecurePlayerPrefs.SetFloat("base_" + key, m_base);
            SaveDirty();
        }
     }
@@ -699,6 +701,7 @@ public class PrefBoolArray: Pref{
 
    public PrefBoolArray(string _key, MergeType _merge, bool _default, int _length, bool _preload = false){
        key   = _key;
+       merge = _merge;
        prefs = new PrefBool[_length];
        for(int i = 0; i<_length; i++){
             // Each element lives under its own key, key_i, and uses the same merge rule as the
@@ -786,6 +789,7 @@ public class PrefIntArray :Pref{
     
     public PrefIntArray(string _key, MergeType _merge, int _default, int _length, bool _preload = false){
         key = _key;
+        merge = _merge;
         prefs = new PrefInt[_length];
         for (int i = 0; i < _length; i++)
         {

@@ -30,9 +30,9 @@ public class StrikeText : BaseMeshEffect
 				prevX = vertex.position.x;
 			}
 			
-			// A jump from positive to negative x is taken as a new row, which gets its own top
-			// entry.
-			if (vertex.position.x < 0 && prevX > 0) {
+			// A jump from positive to negative x at the start of a quad is taken as a new row,
+			// which gets its own top entry.
+			if (vert == 0 && vertex.position.x < 0 && prevX > 0) {
 				top.Add (Vector3.one * float.MinValue);
 				top [top.Count - 1] = new Vector3 (top [top.Count - 1].x, top [top.Count - 1].y, 0);
 				topIdx++;

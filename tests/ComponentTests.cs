@@ -69,6 +69,18 @@ public class ComponentTests
 	}
 
 	[Fact]
+	public void StrikeTextKeepsCentredGlyphInOneRow()
+	{
+		VertexHelper vh = Glyphs(new float[] { -5, 5, 0, 10 });
+		new StrikeText().ModifyMesh(vh);
+
+		float[] xs = { -6, 6, 6, -6 };
+		for (int i = 0; i < 4; i++) {
+			Assert.Equal(new Vector3(xs[i], i % 4 > 1 ? 0 : 10, 0), Position(vh, i));
+		}
+	}
+
+	[Fact]
 	public void WindTurnerMirrorsThenWaitsThreeToTenSeconds()
 	{
 		WindTurner turner = new WindTurner();

@@ -38,6 +38,32 @@ public class PrefsTests
 	}
 
 	[Fact]
+	public void EraseAndSaveClearIncrementalBase()
+	{
+		PrefInt coins = new PrefInt("erase_coins", Pref.MergeType.Incremental, 0);
+		coins.Merge(100L, true);
+		coins.SetValue(107);
+		coins.Erase();
+		coins.Save();
+		Assert.Equal(0, new PrefInt("erase_coins", Pref.MergeType.Incremental, 0).content);
+	}
+
+	[Fact]
+	public void FloatPrefKeepsItsStoredDirtyFlag()
+	{
+		PrefFloat speed = new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0);
+		speed.Erase();
+		speed.Save();
+		PrefFloat deferred = new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0);
+		deferred.SetValue(1.5f, true);
+		Assert.True(deferred.GetDirty());
+		deferred.Save();
+
+		new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0).Merge(1.5);
+		Assert.False(new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0).GetDirty());
+	}
+
+	[Fact]
 	public void MergesServerValueByItsRule()
 	{
 		PrefInt greater = Stored("rule_greater", Pref.MergeType.Greater, 3);
