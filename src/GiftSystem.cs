@@ -6,13 +6,12 @@ public static class GiftSystem {
 	/// Wait in minutes after each collection, indexed by cycles; past the end the last entry
 	/// repeats.
 	/// </summary>
-	private static readonly int[] rewards = new int[]{0, 3, 6, 30, 60, 180, 360};
+	private static readonly int[] waitMinutes = new int[]{0, 3, 6, 30, 60, 180, 360};
 	public static PrefInt cycles;
 	private static PrefLong cycle_date;
 	public static bool hasReward {
 		get {
-			long rest = DifSeconds();
-			return rest <= 0;
+			return DifSeconds() <= 0;
 		}
 	}
 	public static void Collect(){
@@ -36,19 +35,17 @@ public static class GiftSystem {
 	
 	private static int[] DifTime(){
 		int timeLeft = DifSeconds();
-		int[] tr = new int[3];
-		tr[0] = (timeLeft) % 60;
-		tr[1] = ((timeLeft) / 60) % 60;
-		tr[2] = (timeLeft) / 3600;
-		return tr;
+		int[] parts = new int[3];
+		parts[0] = (timeLeft) % 60;
+		parts[1] = ((timeLeft) / 60) % 60;
+		parts[2] = (timeLeft) / 3600;
+		return parts;
 	}
 	
 	public static string TimeLeftText(){
-		string tr = string.Empty;
 		int[] timeLeft = DifTime();
 		// Minutes are shown plus one, so 3599 seconds left reads 0H 60M.
-		tr = timeLeft[2].ToString("0") + "H " + (timeLeft[1] + 1).ToString ("00") + "M";
-		return tr;
+		return timeLeft[2].ToString("0") + "H " + (timeLeft[1] + 1).ToString ("00") + "M";
 	}
 	
 	public static int DifSeconds(){
@@ -57,9 +54,9 @@ public static class GiftSystem {
 			cycle_date.SetValue(NowSeconds());
 		}
 		// Result is in seconds: with cycles=2, 360 minus elapsed seconds, never below zero.
-		int mins = rewards[Mathf.Clamp(cycles.content, 0, rewards.Length - 1)] * 60 - (int)(NowSeconds() - cycle_date.content);
-		mins = Mathf.Clamp(mins, 0 , int.MaxValue);
-		return mins;
+		int seconds = waitMinutes[Mathf.Clamp(cycles.content, 0, waitMinutes.Length - 1)] * 60 - (int)(NowSeconds() - cycle_date.content);
+		seconds = Mathf.Clamp(seconds, 0 , int.MaxValue);
+		return seconds;
 	}
 	
 	public static int DifSecondsNotif(){
@@ -67,16 +64,15 @@ public static class GiftSystem {
 			cycle_date.SetValue(NowSeconds());
 		}
 		// Always uses the longest wait, whatever cycles is.
-		int mins = rewards[rewards.Length - 1] * 60 - (int)(NowSeconds() - cycle_date.content);
-		mins = Mathf.Clamp(mins, 0 , int.MaxValue);
-		return mins;
+		int seconds = waitMinutes[waitMinutes.Length - 1] * 60 - (int)(NowSeconds() - cycle_date.content);
+		seconds = Mathf.Clamp(seconds, 0 , int.MaxValue);
+		return seconds;
 	}
 	
 	public static long NowSeconds(){
 		DateTime zero = new DateTime(1970,1,1,0,0,0,0);
 		TimeSpan span = (DateTime.Now.ToUniversalTime() - zero);
-		long tr = (long)span.TotalSeconds;
-		return tr;
+		return (long)span.TotalSeconds;
 	}
 	
 }
