@@ -33,21 +33,21 @@ public static class GoogleAnalyticsHelper
 		
 		// Info that remains constant within a session
 		int rnd = Random.Range (10000000, 99999999);
-		long rndRefer = (long)Random.Range (1000000000, 2000000000);
+		long rndRefer = Random.Range (1000000000, 2000000000);
 		
 		// Grab the current time
 		long time = GetEpochTime ();
 		
 		// Construct the gif hit url
-		string utmcsr = "%3D";
-		string utmccn = "%7C";
+		string escapedEquals = "%3D";
+		string escapedPipe = "%7C";
 		
 		// Cookie value: ids, the same time three times, then 2, with ';' and '+' escaped.
 		string utmcc = rnd + "." + rndRefer + "." + time + "." + time + "." + time + ".2" + WWW.EscapeURL (";") + WWW.EscapeURL ("+");
 		string keycode = 
-				   "utmcsr" + utmcsr + "(direct)" + utmccn +
-				   "utmccn" + utmcsr + "(direct)" + utmccn +
-				   "utmcmd" + utmcsr + "(none)" + WWW.EscapeURL(";");
+				   "utmcsr" + escapedEquals + "(direct)" + escapedPipe +
+				   "utmccn" + escapedEquals + "(direct)" + escapedPipe +
+				   "utmcmd" + escapedEquals + "(none)" + WWW.EscapeURL(";");
 
 		string utmz = rnd + "."
 						+ time + ".2.2.2." + keycode;
@@ -78,7 +78,7 @@ public static class GoogleAnalyticsHelper
 		
 		// Account name for the current analytics project
 		requestParams.Add ("utmac", accountid);
-		requestParams.Add ("utmcc", "__utma" + utmcsr + utmcc + "__utmz" + utmcsr + utmz);
+		requestParams.Add ("utmcc", "__utma" + escapedEquals + utmcc + "__utmz" + escapedEquals + utmz);
 		
 		// Event fields need both category and action; value is included only alongside a label, as
 		// 5(category*action*label)(value).
@@ -105,7 +105,7 @@ public static class GoogleAnalyticsHelper
 		
 		string url = "http://www.google-analytics.com/__utm.gif?" + string.Join ("&", (string[])args.ToArray (typeof(string)));
 		// Creating the WWW starts the request; nothing waits for its result.
-		WWW www = new WWW (url);
+		new WWW (url);
 	}
 	
 	public static void SendEvent (string _category, string _action, int _value = 0)
@@ -126,7 +126,6 @@ public static class GoogleAnalyticsHelper
 		System.TimeSpan span = curDate.Subtract (epoch);
 		
 		// Whole seconds from local time, e.g. 1 day 1 hour gives 90000.
-		long tr = (((span.Days * 24 + span.Hours) * 60 + span.Minutes) * 60 + span.Seconds);
-		return tr;
+		return (((span.Days * 24 + span.Hours) * 60 + span.Minutes) * 60 + span.Seconds);
 	}
 }
