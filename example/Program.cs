@@ -1,6 +1,6 @@
 // The start: Unity does not run here, so this program does the engine's part on the stand-in in
 // stubs/ (sets the host's values, creates the components, runs them frame by frame) and prints
-// what each job of src/ gives back.
+// what each script of src/ gives back.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
