@@ -51,9 +51,6 @@ public class PrefsTests
 	[Fact]
 	public void FloatPrefKeepsItsStoredDirtyFlag()
 	{
-		PrefFloat speed = new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0);
-		speed.Erase();
-		speed.Save();
 		PrefFloat deferred = new PrefFloat("dirty_speed", Pref.MergeType.Greater, 0);
 		deferred.SetValue(1.5f, true);
 		Assert.True(deferred.GetDirty());
